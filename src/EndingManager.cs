@@ -18,7 +18,7 @@ public class EndingManager : MonoBehaviour {
 		{
 			return;
 		}
-		foreach (StarWord word in globalState.stars)
+		foreach (Word word in globalState.stars)
 		{
 			if (word == null)
 			{

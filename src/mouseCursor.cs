@@ -92,9 +92,7 @@ public class mouseCursor : MonoBehaviour
 
         if (!globalState.isPaused)
         {
-            // The fourth argument of Physics.Raycast is a bitmask, while NameToLayer returns a
-            // layer index.
-            if ((visible) && (Physics.Raycast(r, out hit, Camera.main.farClipPlane, LayerMask.NameToLayer("Star"))))
+            if ((visible) && (Physics.Raycast(r, out hit, Camera.main.farClipPlane, 1 << LayerMask.NameToLayer("Star"))))
             {
                 textCanvas.SendMessage("SetWord", hit.collider.gameObject.GetComponent<StarWord>().word.word);
             }
@@ -136,7 +134,7 @@ public class mouseCursor : MonoBehaviour
             if (globalState.isPaused)
                 return;
 
-            if (Physics.Raycast(r, out hit, Camera.main.farClipPlane, LayerMask.NameToLayer("Star")))
+            if (Physics.Raycast(r, out hit, Camera.main.farClipPlane, 1 << LayerMask.NameToLayer("Star")))
             {
                 if (selected != null)
                 {
@@ -154,7 +152,7 @@ public class mouseCursor : MonoBehaviour
 
         if (Input.GetButtonUp("Click"))
         {
-            if (Physics.Raycast(r, out hit, Camera.main.farClipPlane, LayerMask.NameToLayer("Star")))
+            if (Physics.Raycast(r, out hit, Camera.main.farClipPlane, 1 << LayerMask.NameToLayer("Star")))
             {
                 // Releasing over a different star connects it to the one selected on press;
                 // releasing over the same star keeps it selected.
