@@ -22,6 +22,8 @@ public class ScreenCaptureOnClick : MonoBehaviour {
 		sShotCamera.targetTexture = null;
 		sShotCamera.enabled = false;
 		byte[] bytes = ssTexture.EncodeToPNG();
+		Destroy(ssRenderTex);
+		Destroy(ssTexture);
 		if (Application.platform == RuntimePlatform.OSXWebPlayer || Application.platform == RuntimePlatform.WebGLPlayer || Application.platform == RuntimePlatform.WindowsWebPlayer)
 		{
 			// Web builds pass the PNG bytes to the page; other builds write a file named with the
@@ -30,7 +32,7 @@ public class ScreenCaptureOnClick : MonoBehaviour {
 		}
 		else
 		{
-			System.IO.File.WriteAllBytes("./Constellation-"+System.DateTime.Now.ToShortTimeString().Replace(':','-')+".png",bytes);
+			System.IO.File.WriteAllBytes("./Constellation-"+System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss")+".png",bytes);
 		}
 		// Stars are prepared for the ending after the capture, so the image shows the sky as it
 		// was.

@@ -65,8 +65,14 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Takes effect at the end of the frame.</summary>
-        public static void Destroy(Object obj) => Player.doomed.Add((GameObject)obj);
+        /// <summary>Takes effect at the end of the frame for a game object, at once for anything else.</summary>
+        public static void Destroy(Object obj)
+        {
+            if (obj is GameObject gameObject)
+                Player.doomed.Add(gameObject);
+            else
+                obj.destroyed = true;
+        }
 
         public static void DestroyImmediate(Object obj)
         {
