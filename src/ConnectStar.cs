@@ -50,7 +50,7 @@ public class ConnectStar: MonoBehaviour
         }
         connections.Add(obj);
 
-        GameObject newLine = Instantiate(line, transform.position, transform.rotation) as GameObject;;
+        GameObject newLine = Instantiate(line, transform.position, transform.rotation) as GameObject;
         newLine.transform.SetParent(this.gameObject.transform);
 
         // Linked stars stop fading out.
