@@ -246,43 +246,43 @@ public class StarGenerator : MonoBehaviour
 
         int chosenWordList = UnityEngine.Random.Range(0, options.Count);
         string newWord = string.Empty;
-        int splitPos = 0;
+        int wordIndex = 0;
         switch (options[chosenWordList])
         {
             case WordType.ARTISTS:
-                splitPos = UnityEngine.Random.Range(0, artistWords.Count);
-                newWord = artistWords[splitPos];
-                artistWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, artistWords.Count);
+                newWord = artistWords[wordIndex];
+                artistWords.RemoveAt(wordIndex);
                 break;
             case WordType.GAMES:
-                splitPos = UnityEngine.Random.Range(0, gamesWords.Count);
-                newWord = gamesWords[splitPos];
-                gamesWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, gamesWords.Count);
+                newWord = gamesWords[wordIndex];
+                gamesWords.RemoveAt(wordIndex);
                 break;
             case WordType.GAMECONCEPTS:
-                splitPos = UnityEngine.Random.Range(0, gconceptWords.Count);
-                newWord = gconceptWords[splitPos];
-                gconceptWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, gconceptWords.Count);
+                newWord = gconceptWords[wordIndex];
+                gconceptWords.RemoveAt(wordIndex);
                 break;
             case WordType.LUDUMDARE:
-                splitPos = UnityEngine.Random.Range(0, ldjamWords.Count);
-                newWord = ldjamWords[splitPos];
-                ldjamWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, ldjamWords.Count);
+                newWord = ldjamWords[wordIndex];
+                ldjamWords.RemoveAt(wordIndex);
                 break;
             case WordType.QUALITIES:
-                splitPos = UnityEngine.Random.Range(0, qualWords.Count);
-                newWord = qualWords[splitPos];
-                qualWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, qualWords.Count);
+                newWord = qualWords[wordIndex];
+                qualWords.RemoveAt(wordIndex);
                 break;
             case WordType.SKILLS:
-                splitPos = UnityEngine.Random.Range(0, skillsWords.Count);
-                newWord = skillsWords[splitPos];
-                skillsWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, skillsWords.Count);
+                newWord = skillsWords[wordIndex];
+                skillsWords.RemoveAt(wordIndex);
                 break;
             case WordType.TECHNIQUES:
-                splitPos = UnityEngine.Random.Range(0, techWords.Count);
-                newWord = techWords[splitPos];
-                techWords.RemoveAt(splitPos);
+                wordIndex = UnityEngine.Random.Range(0, techWords.Count);
+                newWord = techWords[wordIndex];
+                techWords.RemoveAt(wordIndex);
                 break;
             default:
                 go.SendMessage("SetWord", new Word(string.Empty, WordType.INITIAL));
@@ -303,19 +303,19 @@ public class StarGenerator : MonoBehaviour
         TextAsset txtDataFile = Resources.Load<TextAsset>(res);
         // Resources.Load returns null when the resource is not found, and reading .text then
         // throws.
-        string[] temp = txtDataFile.text.Split(delimiter, System.StringSplitOptions.None);
+        string[] entries = txtDataFile.text.Split(delimiter, System.StringSplitOptions.None);
         int repeating = 0;
         while (list.Count < list.Capacity && repeating < 100)
         {
-            string temp2 = temp[UnityEngine.Random.Range(0, temp.Length)];
-            if (list.Contains(temp2))
+            string entry = entries[UnityEngine.Random.Range(0, entries.Length)];
+            if (list.Contains(entry))
             {
                 repeating++;
                 continue;
             }
             else
             {
-                list.Add(temp2);
+                list.Add(entry);
                 repeating = 0;
             }
         }
