@@ -13,7 +13,7 @@ public class StarGenerator : MonoBehaviour
     public int starsToGenerate = 5;
     public float minDistance = 1f;
     public float offset = 1.5f;
-    float currentMagnetude = 1f;
+    float currentMagnitude = 1f;
     public float magnitudeGrowth = 0.5f;
     public int maxStars = 500;
 
@@ -95,13 +95,13 @@ public class StarGenerator : MonoBehaviour
 
         // The spawn radius grows with the clicked distance and never drops below 1; for example a
         // distance of 6 gives magnitude 3, so 5 + 3 = 8 attempts within radius 1.5 * 3 = 4.5.
-        currentMagnetude = distance * 0.5f;
-        if (currentMagnetude < 1f)
-            currentMagnetude = 1f;
+        currentMagnitude = distance * 0.5f;
+        if (currentMagnitude < 1f)
+            currentMagnitude = 1f;
 
-		int ceilMagnetude = Mathf.CeilToInt(starsToGenerate + currentMagnetude);
-		for (int i = 0; i < ceilMagnetude; i++) {
-			Vector3 spawnPoint = (Random.insideUnitSphere  * offset * currentMagnetude);
+		int ceilMagnitude = Mathf.CeilToInt(starsToGenerate + currentMagnitude);
+		for (int i = 0; i < ceilMagnitude; i++) {
+			Vector3 spawnPoint = (Random.insideUnitSphere  * offset * currentMagnitude);
 			spawnPoint = position + spawnPoint;
 			
 			int reGenerateTries = 0;
@@ -115,7 +115,7 @@ public class StarGenerator : MonoBehaviour
 				// this slot is given up and no star is placed.
 				if (Physics.OverlapSphere (spawnPoint, minDistance).Length > 0) {
 					++reGenerateTries;
-					spawnPoint = (Random.insideUnitSphere * offset * currentMagnetude);
+					spawnPoint = (Random.insideUnitSphere * offset * currentMagnitude);
 					spawnPoint = position + spawnPoint;
 					continue;
 				}
@@ -341,7 +341,7 @@ public class StarGenerator : MonoBehaviour
         // it always runs.
         if (r < (float)stars.Count / (float)stars.Capacity * 5f)
         {
-            // Makes at most 20 random pair tries; pairs farther apart than currentMagnetude *
+            // Makes at most 20 random pair tries; pairs farther apart than currentMagnitude *
             // minDistance are skipped.
             for (int i = 0; i < 20; i++)
             {
@@ -350,7 +350,7 @@ public class StarGenerator : MonoBehaviour
                 if (randStar1 == randStar2)
                     continue;
 
-                if (Mathf.Abs(Vector3.Distance(stars[randStar1].transform.position, stars[randStar2].transform.position)) > (currentMagnetude * minDistance))
+                if (Mathf.Abs(Vector3.Distance(stars[randStar1].transform.position, stars[randStar2].transform.position)) > (currentMagnitude * minDistance))
                     continue;
 
                 ConnectStar star1 = stars[randStar1].GetComponent<ConnectStar>(), star2 = stars[randStar2].GetComponent<ConnectStar>();
