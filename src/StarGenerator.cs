@@ -339,7 +339,7 @@ public class StarGenerator : MonoBehaviour
         
         // The chance rises with fill: 50 of 500 stars gives 0.1 * 5 = 0.5, and from 100 stars on
         // it always runs.
-        if (r < (float)stars.Count / (float)stars.Capacity * 5f)
+        if (r < (float)stars.Count / stars.Capacity * 5f)
         {
             // Makes at most 20 random pair tries; pairs farther apart than currentMagnitude *
             // minDistance are skipped.
