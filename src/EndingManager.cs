@@ -28,28 +28,28 @@ public class EndingManager : MonoBehaviour {
 			// when it would cross an edge.
 			GameObject newWord = Instantiate(baseWord, new Vector3(Random.Range(0f,Screen.width),Random.Range(0f,Screen.height),Camera.main.nearClipPlane), Quaternion.identity) as GameObject;
 			newWord.transform.SetParent(this.gameObject.transform, true);
-			Text words = newWord.GetComponent<Text>();
-			words.color = Color.clear;
-			words.text = word.word;
+			Text wordText = newWord.GetComponent<Text>();
+			wordText.color = Color.clear;
+			wordText.text = word.word;
 			Vector3 pos = newWord.transform.position;
-			if ((pos.x - words.preferredWidth/2) < 0)
+			if ((pos.x - wordText.preferredWidth/2) < 0)
 			{
-				pos.x = pos.x + words.preferredWidth/2;
+				pos.x = pos.x + wordText.preferredWidth/2;
 			}
-			if (pos.x + words.preferredWidth/2 > Screen.width)
+			if (pos.x + wordText.preferredWidth/2 > Screen.width)
 			{
-				pos.x = pos.x - words.preferredWidth/2;
+				pos.x = pos.x - wordText.preferredWidth/2;
 			}
-			if ((pos.y - words.preferredHeight/2) < 0)
+			if ((pos.y - wordText.preferredHeight/2) < 0)
 			{
-				pos.y = pos.y + words.preferredHeight/2;
+				pos.y = pos.y + wordText.preferredHeight/2;
 			}
-			if (pos.y + words.preferredHeight/2 > Screen.height)
+			if (pos.y + wordText.preferredHeight/2 > Screen.height)
 			{
-				pos.y = pos.y - words.preferredHeight/2;
+				pos.y = pos.y - wordText.preferredHeight/2;
 			}
 			newWord.transform.position = pos;
-			this.words.Add(words);
+			words.Add(wordText);
 		}
 	}
 	
