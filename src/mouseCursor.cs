@@ -120,13 +120,13 @@ public class mouseCursor : MonoBehaviour
 
             if (raycastResults.Count > 0)
             {
-                foreach (var go in raycastResults)
+                foreach (var result in raycastResults)
                 {
-                    if (go.gameObject.layer == LayerMask.NameToLayer("UI"))
+                    if (result.gameObject.layer == LayerMask.NameToLayer("UI"))
                     {
                         // Tells RotateCameraOnDrag that this click was used by UI.
                         RotateCameraOnDrag.clickUsed = true;
-                        go.gameObject.SendMessage("RegisterClick", position);
+                        result.gameObject.SendMessage("RegisterClick", position);
                     }
                 }
             }
