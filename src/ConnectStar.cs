@@ -57,11 +57,11 @@ public class ConnectStar: MonoBehaviour
         obj.SendMessage("HaltFade");
         this.gameObject.SendMessage("HaltFade");
 
-        LerpLine ltr = newLine.GetComponent<LerpLine>();
-        ltr.isPlayerLine = true;
-        ltr.startPos = this.gameObject.transform.position;
-        ltr.endPos = obj.transform.position;
-        ltr.started = true;
+        LerpLine lerpLine = newLine.GetComponent<LerpLine>();
+        lerpLine.isPlayerLine = true;
+        lerpLine.startPos = this.gameObject.transform.position;
+        lerpLine.endPos = obj.transform.position;
+        lerpLine.started = true;
 
         // The new cloud's radius is the length of this link, so longer links spread new stars
         // further.
@@ -98,11 +98,11 @@ public class ConnectStar: MonoBehaviour
         obj.SendMessage("HaltFade");
         this.gameObject.SendMessage("HaltFade");
 
-        LerpLine ltr = newLine.GetComponent<LerpLine>();
-        ltr.isPlayerLine = false;
-        ltr.startPos = this.gameObject.transform.position;
-        ltr.endPos = obj.transform.position;
-        ltr.started = true;
+        LerpLine lerpLine = newLine.GetComponent<LerpLine>();
+        lerpLine.isPlayerLine = false;
+        lerpLine.startPos = this.gameObject.transform.position;
+        lerpLine.endPos = obj.transform.position;
+        lerpLine.started = true;
 
         AudioManager.PlayConnect();
         return true;
